@@ -979,13 +979,14 @@ public class tint : MonoBehaviour
 				}
 			}
 			// Won is cleared right after being set, which turns the win into the TrueFinish state.
-			// In that state TalkingTo is blanked every frame until space leaves the scene.
+			// From the next frame on, TalkingTo is blanked every frame until a later space leaves
+			// the scene; the space that won does not also leave it.
 			if (Won == true)
 			{
 				TrueFinish = true;
 				Won = false;
 			}
-			if (TrueFinish)
+			else if (TrueFinish)
 			{
 				ConstantTalking.TalkingTo = "";
 				if (Input.GetKeyDown(KeyCode.Space))
