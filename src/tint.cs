@@ -455,8 +455,7 @@ public class tint : MonoBehaviour
 		Leave.onClick.AddListener(LEAVE);
 		whomst = ConstantTalking.TalkingTo;
 		Won = false;
-		// A *TEMP name replays the file stored by TEMPWIN. It keeps ProgressModifier at 100 and
-		// sets no Descriptor.
+		// A *TEMP name replays the file stored by TEMPWIN. It keeps ProgressModifier at 100.
 		switch (whomst)
 		{
 			case "Maria":
@@ -466,6 +465,7 @@ public class tint : MonoBehaviour
 				ProgressModifier = 8;
 				break;
 			case "MariaTEMP":
+				Descriptor = " (BUSINESS WOMAN) ";
 				Character2Sprites = MariaSprites;
 				PopulateDialogue(ConstantTalking.CurrentTempFile);
 				break;
@@ -476,6 +476,7 @@ public class tint : MonoBehaviour
 				ProgressModifier = 4;
 				break;
 			case "GuyTEMP":
+				Descriptor = " (AVERAGE GUY) ";
 				Character2Sprites = GuySprites;
 				PopulateDialogue(ConstantTalking.CurrentTempFile);
 				break;
@@ -486,6 +487,7 @@ public class tint : MonoBehaviour
 				ProgressModifier = 8;
 				break;
 			case "PlantTEMP":
+				Descriptor = " (INDUSTRY PLANT) ";
 				Character2Sprites = PlantSprites;
 				PopulateDialogue(ConstantTalking.CurrentTempFile);
 				break;
@@ -496,6 +498,7 @@ public class tint : MonoBehaviour
 				ProgressModifier = 14;
 				break;
 			case "BillTEMP":
+				Descriptor = " (POLITICIAN) ";
 				Character2Sprites = BillSprites;
 				PopulateDialogue(ConstantTalking.CurrentTempFile);
 				break;
@@ -506,6 +509,7 @@ public class tint : MonoBehaviour
 				ProgressModifier = 4;
 				break;
 			case "MartinTEMP":
+				Descriptor = " (HIPPIE) ";
 				Character2Sprites = MartinSprites;
 				PopulateDialogue(ConstantTalking.CurrentTempFile);
 				break;
@@ -516,6 +520,7 @@ public class tint : MonoBehaviour
 				ProgressModifier = 7;
 				break;
 			case "LaceyTEMP":
+				Descriptor = " (INSTAGRAM INFLUENCER) ";
 				Character2Sprites = LaceySprites;
 				PopulateDialogue(ConstantTalking.CurrentTempFile);
 				break;
@@ -526,6 +531,7 @@ public class tint : MonoBehaviour
 				ProgressModifier = 10;
 				break;
 			case "ChadTEMP":
+				Descriptor = " (CLIMATE CHANGE DENIER) ";
 				Character2Sprites = ChadSprites;
 				PopulateDialogue(ConstantTalking.CurrentTempFile);
 				break;
@@ -916,11 +922,16 @@ public class tint : MonoBehaviour
 								}
 								WinningPoses();
 								// Adding the name to SpokenTo here is what lets a later scene's
-								// Start attach that character's inventory button.
-								ConstantTalking.SpokenTo.Add(whomst);
+								// Start attach that character's inventory button. A revisit joins
+								// under the plain name, which its first win already added.
+								string joined = whomst.Replace("TEMP", "");
+								if (!ConstantTalking.SpokenTo.Contains(joined))
+								{
+									ConstantTalking.SpokenTo.Add(joined);
+								}
 								audioSource.PlayOneShot(victory);
-								text.text = whomst + Descriptor + "has joined your party!";
-								Unlock(whomst);
+								text.text = joined + Descriptor + "has joined your party!";
+								Unlock(joined);
 								Won = true;
 							}
 						}

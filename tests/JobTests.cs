@@ -128,13 +128,15 @@ public class JobTests
 	}
 
 	[Fact]
-	public void WinOnARevisitRecordsNoGovernmentConversation()
+	public void WinOnARevisitJoinsUnderThePlainNameAndRecordsNoGovernmentConversation()
 	{
 		WinMariaOnTrial();
 		ConstantTalking.GovFalse();
 		Play("talk MariaTEMP");
-		Assert.EndsWith("has joined your party! [Maria 2 | Fungy 2]", Play("space,space,space,3,space,space,space,space"));
+		Assert.EndsWith(" Maria (BUSINESS WOMAN) has joined your party! [Maria 2 | Fungy 2]", Play("space,space,space,3,space,space,space,space"));
 		Assert.False(ConstantTalking.IsGov());
+		Assert.Equal(new[] { "Maria" }, ConstantTalking.SpokenTo);
+		Assert.Equal(new[] { "Maria" }, ConstantTalking.ReadyToSpeak);
 	}
 
 	[Fact]
