@@ -849,13 +849,13 @@ public class tint : MonoBehaviour
 					}
 					else if (counter % 2 != 0)
 					{
-						if (CurrentFilename == ConstantTalking.CurrentTempFile)
+						if (whomst.EndsWith("TEMP") && whomst != "PlantTEMP")
 						{
 							// Revisit names end in "TEMP", so the last four characters are dropped
-							// for display. Such a name shorter than four characters would throw.
+							// for display.
 							Name.text = whomst.Substring(0, whomst.Length - 4);
 						}
-						else if (whomst == "Plant")
+						else if (whomst == "Plant" || whomst == "PlantTEMP")
 						{
 							Name.text = "Grover";
 						}
