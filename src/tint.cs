@@ -849,7 +849,7 @@ public class tint : MonoBehaviour
 					}
 					else if (counter % 2 != 0)
 					{
-						if (whomst.EndsWith("TEMP") && whomst != "PlantTEMP")
+						if (ConstantTalking.IsTemp() && whomst != "PlantTEMP")
 						{
 							// Revisit names end in "TEMP", so the last four characters are dropped
 							// for display.
