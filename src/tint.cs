@@ -47,7 +47,7 @@ public class tint : MonoBehaviour
 	int dialogueTracker;
 	int dialogueCurrentPos;
 	int counter;
-	int EndDilaogue;
+	int EndDialogue;
 	bool finished;
 	bool first;
 	bool TrueFinish;
@@ -340,7 +340,7 @@ public class tint : MonoBehaviour
 	void ReturnToDialogue()
 	{
 		dialogueCurrentPos = 0;
-		EndDilaogue = 0;
+		EndDialogue = 0;
 		DialoguePanel.SetActive(true);
 		dialogueTracker = CharacterDialogue.Length;
 		Moves.SetActive(false);
@@ -407,7 +407,7 @@ public class tint : MonoBehaviour
 		tinted2.a = 0.3f;
 		scale2 = character2.transform.localScale;
 		dialogueCurrentPos = 0;
-		EndDilaogue = 0;
+		EndDialogue = 0;
 		counter = 1;
 		finished = false;
 		first = true;
@@ -901,14 +901,14 @@ public class tint : MonoBehaviour
 				}
 			}
 			// finished blocks space from advancing once the index reaches the end. Resolving the
-			// file then takes two more space presses, because EndDilaogue must pass 1.
+			// file then takes two more space presses, because EndDialogue must pass 1.
 			if (dialogueCurrentPos == dialogueTracker)
 			{
 				finished = true;
 				if (Input.GetKeyDown("space"))
 				{
-					EndDilaogue++;
-					if (EndDilaogue > 1)
+					EndDialogue++;
+					if (EndDialogue > 1)
 					{
 						if (WinningDialogues.Contains(CurrentFilename) == true)
 						{
