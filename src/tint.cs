@@ -1041,7 +1041,7 @@ public class tint : MonoBehaviour
 			// CRrunning is also cleared after every letter and after an empty line. Between
 			// letters, Update therefore sees no typing in progress.
 			CRrunning = false;
-			// The first test here corresponds to whether the inspector has a sound clip or null.
+			// sound is null when the inspector holds no clip.
 			if (sound != null)
 			{
 				audioSource.PlayOneShot(sound);
