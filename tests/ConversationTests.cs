@@ -7,7 +7,7 @@ using Xunit;
 // ConstantTalking is static, so the tests run one after another.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class ConversationTests
 {
 	const string ThreeLinesThenChoices = "space,space,space,space";
 	const string FourLinesThenChoices = "space,space,space,space,space";
