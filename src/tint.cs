@@ -849,15 +849,15 @@ public class tint : MonoBehaviour
 					}
 					else if (counter % 2 != 0)
 					{
-						if (ConstantTalking.IsTemp() && whomst != "PlantTEMP")
+						if (whomst == "Plant" || whomst == "PlantTEMP")
+						{
+							Name.text = "Grover";
+						}
+						else if (ConstantTalking.IsTemp())
 						{
 							// Revisit names end in "TEMP", so the last four characters are dropped
 							// for display.
 							Name.text = whomst.Substring(0, whomst.Length - 4);
-						}
-						else if (whomst == "Plant" || whomst == "PlantTEMP")
-						{
-							Name.text = "Grover";
 						}
 						else
 						{
